@@ -180,7 +180,7 @@ public class BusController : MonoBehaviour
 		}
 		
 		// Special case, Sammie is falling and Bus is in Sammies fall direction
-		if(GameStateBehaviour.instance.state == GameStateBehaviour.GameState.start)
+		if(GameStateBehaviour.instance.state == GameStateBehaviour.GameState.intro)
 		{
 			if(transform.position.x > sammie.transform.position.x + GetComponent<Renderer>().bounds.extents.x-sammie.GetComponent<Renderer>().bounds.extents.x)
 			{
@@ -262,7 +262,7 @@ public class BusController : MonoBehaviour
 	{
 		if(col.gameObject.tag == "Snabell")
 		{
-			if(col.GetComponent<SnabellBehaviour>().state == SnabellBehaviour.SnabellState.assisted || col.GetComponent<SnabellBehaviour>().state == SnabellBehaviour.SnabellState.available)
+			if(col.GetComponent<SnabellBehaviour>().state == SnabellBehaviour.SnabellState.assisted || col.GetComponent<SnabellBehaviour>().state == SnabellBehaviour.SnabellState.awake)
 			{
 				// The bus holds at most five Snabells. Any more that touch it are ignored and keep
 				// their state.

@@ -465,7 +465,7 @@ public class GameStateBehaviour : MonoBehaviour {
 			// paused.
 			if (Input.GetButtonDown("Select") && Time.timeScale == 0f) {
 				Time.timeScale = 1f;
-				GameManager.instance.LoadScene ("Menu1");
+				GameManager.instance.LoadAnotherScene ("Menu1");
 			}
 
 			yield return null;

@@ -52,9 +52,9 @@ public class MenuScreenIAPMainBehaviour : MonoBehaviour
 			{
 				this.dialogIsBusy = false;
 				
-				// Any result other than Select sends the player to an error screen. Before a
+				// Any result other than OK sends the player to an error screen. Before a
 				// purchase is clicked, even Cancel counts as a communication failure.
-				if (this.dialog.Result != CommonDialogResult.Select)
+				if (this.dialog.Result != CommonDialogResult.OK)
 				{
 					string message = "Dialog result is \"" + this.dialog.Result.ToString() + "\"";
 					Debug.Log(message);

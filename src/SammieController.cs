@@ -244,7 +244,7 @@ public class SammieController : MonoBehaviour
 			audioSourceSnabellBounce.volume = PlayerPrefs.GetFloat("SoundVolume",1.0f);
 			audioSourceSnabellBounce.Play();
 			
-			if(col.gameObject.GetComponent<SnabellBehaviour>().state == SnabellBehaviour.SnabellState.available || col.gameObject.GetComponent<SnabellBehaviour>().state == SnabellBehaviour.SnabellState.infected || col.gameObject.GetComponent<SnabellBehaviour>().state == SnabellBehaviour.SnabellState.infectedFalling)
+			if(col.gameObject.GetComponent<SnabellBehaviour>().state == SnabellBehaviour.SnabellState.awake || col.gameObject.GetComponent<SnabellBehaviour>().state == SnabellBehaviour.SnabellState.infected || col.gameObject.GetComponent<SnabellBehaviour>().state == SnabellBehaviour.SnabellState.infectedFalling)
 			{
 				col.gameObject.GetComponent<SnabellBehaviour>().SetState(SnabellBehaviour.SnabellState.assisted);	
 			} 
