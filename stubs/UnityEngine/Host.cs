@@ -64,8 +64,10 @@ namespace UnityEngine {
 		}
 
 		public static void Reset() {
-			foreach (GameObject o in objects)
+			foreach (GameObject o in objects) {
 				o.destroyed = true;
+				o.components.ForEach(c => c.destroyed = true);
+			}
 			objects.Clear();
 			toDestroy.Clear();
 			invokes.Clear();
