@@ -102,7 +102,7 @@ public class BriefingStoreTests : Scene {
 			Button<ButtonActionGoToRescue>(screen, "Rescue", 0).tabletGrabber = grabber;
 			Wake(menu);
 			Wake(grabber);
-			// Frames of 1/8 s keep Time.time exact: the intro starts at 0.375 s.
+			// Frames of 1/8 s keep Time.time exact: the intro starts at 0.25 s.
 			Host.Frame(0.125f);
 			Host.SetKey(KeyCode.Return, true);
 			Run(0.25f, 0.125f);
@@ -123,7 +123,7 @@ public class BriefingStoreTests : Scene {
 			Assert.Equal(0.2f, flash.transform.position.y, 5);
 			Assert.Equal(0, flash.material.color.a, 5);
 			float wait = played == 0 ? 8 : 2;
-			Run(wait - 1.25f, 0.125f);
+			Run(wait - 1.375f, 0.125f);
 			Assert.Equal("", Application.loadedLevelName);
 			Host.Frame(0.125f);
 			Assert.Equal("BriefingMenu", Application.loadedLevelName);

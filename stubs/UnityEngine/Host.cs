@@ -33,11 +33,7 @@ namespace UnityEngine {
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.now += Time.deltaTime;
 			Input.NextFrame();
-			foreach (MonoBehaviour s in Scripts(false))
-				if (!s.started && Runs(s)) {
-					s.started = true;
-					Call(s, "Start", null);
-				}
+			StartNew();
 			while (Time.fixedNow + fixedStep <= Time.now + 1e-6) {
 				Time.fixedNow += fixedStep;
 				foreach (MonoBehaviour s in Scripts(true))
@@ -53,6 +49,8 @@ namespace UnityEngine {
 			foreach (Routine r in routines.ToArray())
 				if (r.frame < frameCount && r.wakeTime <= Time.now && routines.Contains(r))
 					Step(r);
+			// Scripts made or enabled during this frame start before its destroys, as in the engine.
+			StartNew();
 			ApplyDestroys();
 			if (levelToLoad != null) {
 				foreach (GameObject o in objects.ToArray())
@@ -60,6 +58,17 @@ namespace UnityEngine {
 						Destroy(o, true);
 				Application.loadedLevelName = levelToLoad;
 				levelToLoad = null;
+			}
+		}
+
+		static void StartNew() {
+			for (bool more = true; more; ) {
+				more = false;
+				foreach (MonoBehaviour s in Scripts(false))
+					if (!s.started && Runs(s)) {
+						s.started = more = true;
+						Call(s, "Start", null);
+					}
 			}
 		}
 
