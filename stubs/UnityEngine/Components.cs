@@ -171,10 +171,6 @@ namespace UnityEngine {
 			else
 				ignored.Remove(pair);
 		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) {
-			return ignored.Contains((layer1, layer2)) || ignored.Contains((layer2, layer1));
-		}
 	}
 
 	public static class LayerMask {

@@ -267,9 +267,8 @@ namespace UnityEngine {
 	}
 
 	public enum KeyCode {
-		None, Backspace, Return, Escape, Space, LeftArrow, RightArrow, UpArrow, DownArrow,
-		JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-		JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11
+		None, Backspace, Return, Space, JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3,
+		JoystickButton4, JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton11
 	}
 
 	// Input is the state the host set before the frame; Down and Up hold for that one frame.

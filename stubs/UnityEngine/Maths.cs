@@ -6,16 +6,12 @@ namespace UnityEngine {
 public static class Mathf {
 	public const float PI = (float)Math.PI;
 	public const float Deg2Rad = PI / 180f;
-	public const float Rad2Deg = 180f / PI;
 
 	public static float Abs(float f) => Math.Abs(f);
 	public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 	public static float Cos(float f) => (float)Math.Cos(f);
 	public static float Sin(float f) => (float)Math.Sin(f);
 	public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-	public static float Sqrt(float f) => (float)Math.Sqrt(f);
-	public static float Min(float a, float b) => a < b ? a : b;
-	public static float Max(float a, float b) => a > b ? a : b;
 }
 
 public struct Vector2 {
@@ -58,7 +54,6 @@ public struct Vector3 {
 	public static Vector3 left => new Vector3(-1, 0, 0);
 	public static Vector3 right => new Vector3(1, 0, 0);
 	public static Vector3 forward => new Vector3(0, 0, 1);
-	public static Vector3 back => new Vector3(0, 0, -1);
 
 	public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 	public Vector3 normalized {
@@ -200,8 +195,6 @@ public struct Bounds {
 	public Vector3 center { get; set; }
 	public Vector3 size { get; set; }
 	public Vector3 extents => size * 0.5f;
-	public Vector3 min => center - extents;
-	public Vector3 max => center + extents;
 }
 
 public struct Matrix4x4 {
@@ -246,11 +239,6 @@ public struct Matrix4x4 {
 		m00 * p.x + m01 * p.y + m02 * p.z + m03,
 		m10 * p.x + m11 * p.y + m12 * p.z + m13,
 		m20 * p.x + m21 * p.y + m22 * p.z + m23);
-
-	public Vector3 MultiplyVector(Vector3 v) => new Vector3(
-		m00 * v.x + m01 * v.y + m02 * v.z,
-		m10 * v.x + m11 * v.y + m12 * v.z,
-		m20 * v.x + m21 * v.y + m22 * v.z);
 
 	public static bool operator ==(Matrix4x4 a, Matrix4x4 b) =>
 		a.m00 == b.m00 && a.m01 == b.m01 && a.m02 == b.m02 && a.m03 == b.m03 &&

@@ -29,10 +29,6 @@ namespace UnityEngine {
 			go.kept = true;
 		}
 
-		public static Object Instantiate(Object original) {
-			return Instantiate(original, ((GameObject)original).transform.position, ((GameObject)original).transform.rotation);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject clone = CloneTree((GameObject)original, null, map);
@@ -102,7 +98,6 @@ namespace UnityEngine {
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public Renderer renderer { get { return go.renderer; } }
 		public Collider2D collider2D { get { return go.collider2D; } }
-		public Camera camera { get { return go.camera; } }
 
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
@@ -188,7 +183,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 		public T[] GetComponents<T>() where T : Component { return components.FindAll(c => c is T).ConvertAll(c => (T)c).ToArray(); }
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public void SetActive(bool value) {
 			bool was = activeInHierarchy;
