@@ -24,6 +24,14 @@ public abstract class Scene {
 		return go;
 	}
 
+	// An active child with a MeshRenderer, such as a button's highlight.
+	public static GameObject Part(GameObject parent, string name) {
+		var part = Make(name, parent);
+		part.SetActive(true);
+		part.AddComponent<MeshRenderer>();
+		return part;
+	}
+
 	public static GameObject Wake(GameObject go) {
 		go.SetActive(true);
 		return go;
@@ -77,11 +85,8 @@ public abstract class Scene {
 		button.transform.position = screen.transform.position + new Vector3(0, y, 0);
 		button.transform.localScale = new Vector3(2, 0.5f, 1);
 		button.AddComponent<BoxCollider>();
-		foreach (string part in new[] { "Button Highlight", "Button Shape" }) {
-			var child = Make(part, button);
-			child.SetActive(true);
-			child.AddComponent<MeshRenderer>();
-		}
+		Part(button, "Button Highlight");
+		Part(button, "Button Shape");
 		button.AddComponent<ButtonBehaviour>();
 		return button.AddComponent<T>();
 	}

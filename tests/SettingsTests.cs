@@ -100,13 +100,6 @@ public class SettingsTests : Scene {
 		Assert.Equal("Menu1", Application.loadedLevelName);
 	}
 
-	static GameObject Part (GameObject parent, string name) {
-		var go = Make(name, parent);
-		go.SetActive(true);
-		go.AddComponent<MeshRenderer>();
-		return go;
-	}
-
 	[Fact]
 	public void TranslatorsShowTheStoredLanguageWhenEnabled () {
 		PlayerPrefs.SetInt("Level", 2);

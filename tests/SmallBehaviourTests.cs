@@ -12,13 +12,6 @@ public class SmallBehaviourTests : Scene {
 		Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual);
 	}
 
-	static GameObject Part(GameObject parent, string name) {
-		var part = Make(name, parent);
-		part.SetActive(true);
-		part.AddComponent<MeshRenderer>();
-		return part;
-	}
-
 	[Fact]
 	public void AlarmLightTurnsTheBeamOnceASecondAndFadesItAgainstTheUnlitCircle() {
 		var alarm = Make("Alarm Light");
