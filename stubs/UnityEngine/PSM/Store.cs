@@ -2,84 +2,70 @@
 using System;
 using System.Collections.Generic;
 
-namespace UnityEngine.PSM.Environment
-{
+namespace UnityEngine.PSM.Environment {
 	public enum CommonDialogState { None, Finished }
 	public enum CommonDialogResult { OK, Cancel, Error }
 }
 
-namespace UnityEngine.PSM.Services
-{
+namespace UnityEngine.PSM.Services {
 	using UnityEngine.PSM.Environment;
 
 	public enum InAppPurchaseTicketType { Normal, Consumable }
 
-	public class InAppPurchaseProduct
-	{
+	public class InAppPurchaseProduct {
 		public string Label { get; internal set; }
 		public InAppPurchaseTicketType TicketType { get; internal set; }
 		public bool IsTicketValid { get; internal set; }
 	}
 
-	public static class InAppPurchaseStore
-	{
+	public static class InAppPurchaseStore {
 		static readonly HashSet<string> granted = new HashSet<string>();
 		static readonly Dictionary<string, InAppPurchaseTicketType> types = new Dictionary<string, InAppPurchaseTicketType>();
 		static bool payNext;
 
-		public static void GrantTicket(string label)
-		{
-			if (label == null) throw new ArgumentNullException("label");
+		public static void GrantTicket(string label) {
 			granted.Add(label);
 		}
 
-		public static void SetTicketType(string label, InAppPurchaseTicketType type)
-		{
-			if (label == null) throw new ArgumentNullException("label");
+		public static void SetTicketType(string label, InAppPurchaseTicketType type) {
 			types[label] = type;
 		}
 
 		public static void PayNextPurchase() { payNext = true; }
 
-		internal static void Reset()
-		{
+		internal static void Reset() {
 			granted.Clear();
 			types.Clear();
 			payNext = false;
 		}
 
-		internal static InAppPurchaseTicketType TypeOf(string label)
-		{
+		internal static InAppPurchaseTicketType TypeOf(string label) {
 			InAppPurchaseTicketType type;
 			return types.TryGetValue(label, out type) ? type : InAppPurchaseTicketType.Normal;
 		}
 
 		internal static bool IsGranted(string label) { return granted.Contains(label); }
 
-		internal static bool TakePayment()
-		{
+		internal static bool TakePayment() {
 			if (!payNext) return false;
 			payNext = false;
 			return true;
 		}
 	}
 
-	public class InAppPurchaseDialog
-	{
+	public class InAppPurchaseDialog {
 		public CommonDialogState State { get; private set; }
 		public CommonDialogResult Result { get; private set; }
 		public bool IsProductInfoComplete { get; private set; }
 		public bool IsTicketInfoComplete { get; private set; }
 		public List<InAppPurchaseProduct> ProductList { get; private set; }
 
-		public InAppPurchaseDialog()
-		{
+		public InAppPurchaseDialog() {
 			State = CommonDialogState.None;
 			ProductList = new List<InAppPurchaseProduct>();
 		}
 
-		public void GetProductInfo(string[] labels)
-		{
+		public void GetProductInfo(string[] labels) {
 			if (labels == null) throw new ArgumentNullException("labels");
 			List<InAppPurchaseProduct> list = new List<InAppPurchaseProduct>();
 			foreach (string label in labels)
@@ -89,16 +75,14 @@ namespace UnityEngine.PSM.Services
 			Finish(CommonDialogResult.OK);
 		}
 
-		public void GetTicketInfo()
-		{
+		public void GetTicketInfo() {
 			foreach (InAppPurchaseProduct p in ProductList) p.IsTicketValid = InAppPurchaseStore.IsGranted(p.Label);
 			IsTicketInfoComplete = true;
 			Finish(CommonDialogResult.OK);
 		}
 
-		public void Purchase(string label)
-		{
-			List<InAppPurchaseProduct> listed = ProductList.FindAll(p => label != null && p.Label == label);
+		public void Purchase(string label) {
+			List<InAppPurchaseProduct> listed = ProductList.FindAll(p => p.Label == label);
 			if (listed.Count == 0) { Finish(CommonDialogResult.Error); return; }
 			if (!InAppPurchaseStore.TakePayment()) { Finish(CommonDialogResult.Cancel); return; }
 			InAppPurchaseStore.GrantTicket(label);
@@ -106,8 +90,7 @@ namespace UnityEngine.PSM.Services
 			Finish(CommonDialogResult.OK);
 		}
 
-		void Finish(CommonDialogResult result)
-		{
+		void Finish(CommonDialogResult result) {
 			State = CommonDialogState.Finished;
 			Result = result;
 		}
