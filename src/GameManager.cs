@@ -45,7 +45,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void RestartScene () {
-		LoadAnotherScene(Application.loadedLevelName);
+		LoadAnotherScene("Level" + levelCurrent);
 	}
 
 	public void GameOver (int rescuedSnabells, int groupFound) {

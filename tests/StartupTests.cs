@@ -64,17 +64,17 @@ public class StartupTests : Scene {
 		Assert.Equal(2, manager.levelCurrent);
 		Assert.Equal("Level2", Application.loadedLevelName);
 
-		var sceneObject = new GameObject("Bus");
-		manager.RestartScene();
-		Host.Frame(1 / 60f);
-		Assert.True(sceneObject == null);
-		Assert.Equal("Level2", Application.loadedLevelName);
-
 		manager.GameOver(7, 2);
 		Host.Frame(1 / 60f);
 		Assert.Equal(new[] {7, 2}, new[] {manager.rescuedSnabells, manager.groupFound});
 		Assert.Equal("ResultMenu", Application.loadedLevelName);
 		Assert.Equal(2, manager.levelCurrent);
+
+		var sceneObject = new GameObject("Results");
+		manager.RestartScene();
+		Host.Frame(1 / 60f);
+		Assert.True(sceneObject == null);
+		Assert.Equal(("Level2", 2), (Application.loadedLevelName, manager.levelCurrent));
 
 		Assert.Equal(50f, GameManager.MapValueFromRangeToRange(5, 0, 100, 0, 10), 4);
 		Assert.Equal(-2f, GameManager.MapValueToRange(0.25f, -4, 4), 4);
