@@ -126,7 +126,7 @@ public class MenuScreenIAPMainBehaviour : MonoBehaviour
 					string label = product.Label;
 						
 						
-					if(type == InAppPurchaseTicketType.Consumable)
+					if(type == InAppPurchaseTicketType.Normal)
 					{
 						bool v = product.IsTicketValid;
 						if(v){

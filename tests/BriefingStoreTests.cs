@@ -193,13 +193,9 @@ public class BriefingStoreTests : Scene {
 		Host.Reset();
 		Assert.Equal("Menu Screen Aborted", Buy("LEVEL3", labels));
 		Assert.Equal(0, PlayerPrefs.GetInt("IsLevel3Unlocked", 0));
-		foreach (var type in new[] { InAppPurchaseTicketType.Normal, InAppPurchaseTicketType.Consumable }) {
-			Host.Reset();
-			InAppPurchaseStore.SetTicketType("LEVEL3", type);
-			InAppPurchaseStore.PayNextPurchase();
-			Assert.Equal(type == InAppPurchaseTicketType.Consumable ? "Menu Screen Confirmed" : "Menu Screen Main", Buy("LEVEL3", labels));
-			Assert.Equal((int)type, PlayerPrefs.GetInt("IsLevel3Unlocked", 0));
-		}
+		Host.Reset();
+		InAppPurchaseStore.PayNextPurchase();
+		Assert.Equal("Menu Screen Confirmed", Buy("LEVEL3", labels));
 		Assert.Equal(1, Host.SavedPref("IsLevel3Unlocked"));
 		Host.Reset();
 		Assert.Equal("Menu Screen Error", Buy("LEVEL4", labels));

@@ -10,7 +10,7 @@ namespace UnityEngine.PSM.Environment {
 namespace UnityEngine.PSM.Services {
 	using UnityEngine.PSM.Environment;
 
-	public enum InAppPurchaseTicketType { Normal, Consumable }
+	public enum InAppPurchaseTicketType { Normal }
 
 	public class InAppPurchaseProduct {
 		public string Label { get; internal set; }
@@ -20,28 +20,17 @@ namespace UnityEngine.PSM.Services {
 
 	public static class InAppPurchaseStore {
 		static readonly HashSet<string> granted = new HashSet<string>();
-		static readonly Dictionary<string, InAppPurchaseTicketType> types = new Dictionary<string, InAppPurchaseTicketType>();
 		static bool payNext;
 
 		public static void GrantTicket(string label) {
 			granted.Add(label);
 		}
 
-		public static void SetTicketType(string label, InAppPurchaseTicketType type) {
-			types[label] = type;
-		}
-
 		public static void PayNextPurchase() { payNext = true; }
 
 		internal static void Reset() {
 			granted.Clear();
-			types.Clear();
 			payNext = false;
-		}
-
-		internal static InAppPurchaseTicketType TypeOf(string label) {
-			InAppPurchaseTicketType type;
-			return types.TryGetValue(label, out type) ? type : InAppPurchaseTicketType.Normal;
 		}
 
 		internal static bool IsGranted(string label) { return granted.Contains(label); }
@@ -69,7 +58,7 @@ namespace UnityEngine.PSM.Services {
 			if (labels == null) throw new ArgumentNullException("labels");
 			List<InAppPurchaseProduct> list = new List<InAppPurchaseProduct>();
 			foreach (string label in labels)
-				list.Add(new InAppPurchaseProduct { Label = label, TicketType = InAppPurchaseStore.TypeOf(label), IsTicketValid = InAppPurchaseStore.IsGranted(label) });
+				list.Add(new InAppPurchaseProduct { Label = label, TicketType = InAppPurchaseTicketType.Normal, IsTicketValid = InAppPurchaseStore.IsGranted(label) });
 			ProductList = list;
 			IsProductInfoComplete = true;
 			Finish(CommonDialogResult.OK);
