@@ -9,6 +9,7 @@ public class ButtonActionOpenURL : MonoBehaviour, IButtonAction
     public string[] localisedURLs;
     public string playerPrefIntKey;
     public int insertInt = -1;
+    private string[] urlTemplates;
 
     public void Action()
     {
@@ -30,11 +31,15 @@ public class ButtonActionOpenURL : MonoBehaviour, IButtonAction
     }
 
     /// <summary>
-    /// Replaces the "XXX" placeholder in every URL. This works only once, because the array is
-    /// changed in place: on a later OnEnable no "XXX" is left, so new numbers are not inserted.
+    /// Replaces the "XXX" placeholder in every URL, each time in the URLs as first set, so a number
+    /// that changed since the last call is inserted too.
     /// </summary>
     public void insertNumbers()
     {
+        if (urlTemplates == null)
+            urlTemplates = localisedURLs;
+        localisedURLs = (string[])urlTemplates.Clone();
+
         if (playerPrefIntKey != null && playerPrefIntKey != string.Empty)
         {
             for (int i = 0; i < localisedURLs.Length; i++)

@@ -157,6 +157,15 @@ public class SnabellBehaviour : MonoBehaviour {
 		}
 	}
 
+	private void OnCollisionExit2D(Collision2D col) {
+		if (col.gameObject.name == "Girder 0") {
+			insideGirder0 = false;
+		}
+		if (col.gameObject.name == "Girder 1") {
+			insideGirder1 = false;
+		}
+	}
+
 	private void RemoveHelpBubble() {
 		Destroy (helpBubble);
 	}

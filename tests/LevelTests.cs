@@ -337,8 +337,9 @@ public class LevelTests : Scene {
 		var names = new[] { "Rescued", "GroupFound", "Record", "RecordOld", "NewRecord" };
 		foreach (string name in names)
 			Add<MeshRenderer>(Add<TextMesh>(Wake(Make("Result Paper Text " + name, paper)))).AddComponent<TextMeshTranslator>().translatedStrings = new[] { "XXX" };
-		var share = new GameObject("Button Single 2").AddComponent<ButtonActionOpenURL>();
+		var share = Make("Button Single 2").AddComponent<ButtonActionOpenURL>();
 		share.localisedURLs = new[] { "share?XXX" };
+		Wake(share.gameObject);
 		Wake(Add<MenuFiller>(paper));
 		Frame();
 		var texts = System.Array.ConvertAll(names, name => paper.transform.Find("Result Paper Text " + name).gameObject);
@@ -389,6 +390,22 @@ public class LevelTests : Scene {
 		}
 		Assert.InRange(snabell.transform.position.y, -3.08f, -3.025f);
 		Assert.True(Sound(snabell.transform, 129).isPlaying);
+	}
+
+	[Fact]
+	public void ASnabellIsPushedDownOnlyWhileItTouchesBothGirders() {
+		Level(0);
+		Run(2.2f);
+		var snabell = Snabells(SnabellState.awake)[0];
+		float y = snabell.transform.position.y;
+		void Touch(string message, int girder) => snabell.SendMessage(message, new Collision2D(game.girders[girder], new Vector2(0, 1)));
+		Touch("OnCollisionStay2D", 0);
+		Touch("OnCollisionExit2D", 0);
+		Run(1);
+		Touch("OnCollisionStay2D", 1);
+		Assert.Equal(y, snabell.transform.position.y);
+		Touch("OnCollisionStay2D", 0);
+		Assert.Equal(y - 0.5f, snabell.transform.position.y, 4);
 	}
 
 	[Fact]
