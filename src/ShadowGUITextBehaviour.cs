@@ -44,6 +44,11 @@ public class ShadowGUITextBehaviour : MonoBehaviour
 		// this component and destroys that script, so shadows never spawn shadows.
 		GameObject shadow = Instantiate(gameObject,transform.position,transform.rotation) as GameObject;
 		shadow.transform.parent = transform;
+		// The clone also holds copies of the shadows made before it; they go.
+		for (int i = 0; i < shadow.transform.childCount; i ++) 
+		{
+			Destroy(shadow.transform.GetChild(i).gameObject);
+		}
 		shadow.name = gameObject.name+" Shadow "+(transform.childCount-1);
 		
 		shadow.GetComponent<GUIText>().color = shadowColor;

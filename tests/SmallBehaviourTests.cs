@@ -186,9 +186,16 @@ public class SmallBehaviourTests : Scene {
 		pauseShadows.shadowColor = red;
 		pauseShadows.pixelLength = 3;
 		pauseShadows.visibleAtStart = false;
+		var score = Make("Score Text");
+		score.AddComponent<GUIText>();
+		score.AddComponent<ShadowGUITextBehaviour>().outline = true;
 		Wake(label);
 		Wake(pause);
+		Wake(score);
 		Run(0.1f);
+		Assert.Equal(4, score.transform.childCount);
+		for (int i = 0; i < 4; i++)
+			Assert.Equal(0, score.transform.GetChild(i).childCount);
 		Assert.Equal(4, label.transform.childCount);
 		var shadow = label.transform.GetChild(0);
 		Assert.Equal("Label Shadow 0", shadow.name);
