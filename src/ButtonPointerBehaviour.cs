@@ -40,9 +40,8 @@ public class ButtonPointerBehaviour : MonoBehaviour
             SetAnchorPosition(new Vector3(newPositionX, newPositionY, transform.position.z));
         }
 
-        // Also per-frame deltas; X mixes 0.6 and 0.9 periods, so its bob drifts over time instead
-        // of cancelling out.
-        float xTranslation = GetAnchorPosition().x + (Mathf.Sin(Time.time * Mathf.PI / 0.6f) - Mathf.Sin((Time.time - Time.deltaTime) * Mathf.PI / 0.9f)) * 0.002f;
+        // Also per-frame deltas, so the bob cancels out over each period.
+        float xTranslation = GetAnchorPosition().x + (Mathf.Sin(Time.time * Mathf.PI / 0.6f) - Mathf.Sin((Time.time - Time.deltaTime) * Mathf.PI / 0.6f)) * 0.002f;
         float yTranslation = GetAnchorPosition().y + (Mathf.Sin(Time.time * Mathf.PI / 0.8f) - Mathf.Sin((Time.time - Time.deltaTime) * Mathf.PI / 0.8f)) * 0.1f;
         SetAnchorPosition(new Vector3(xTranslation, yTranslation, transform.position.z));
 	}

@@ -11,7 +11,7 @@ public class EnableIfButtonSelected : MonoBehaviour
 
 	void Start ()
     {
-	
+        gameObject.renderer.enabled = false;
 	}
 
 	void Update ()

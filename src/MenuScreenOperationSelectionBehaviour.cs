@@ -74,7 +74,6 @@ public class MenuScreenOperationSelectionBehaviour : MonoBehaviour {
 				transform.position = oldPosition;
 				transform.rotation = oldRotation;
 				rotatingIn = false;
-				doBob = false;	
 			}
 		}
 		
@@ -87,7 +86,7 @@ public class MenuScreenOperationSelectionBehaviour : MonoBehaviour {
 			// Adds only the change in the sine since last frame, so the bob adds no drift beyond
 			// that difference.
 			float newXPos = transform.position.x +  (Mathf.Sin(Time.time*Mathf.PI/.8f) - Mathf.Sin((Time.time-Time.deltaTime)*Mathf.PI/.8f)) * .003f;
-			float newYPos = transform.position.y +  (Mathf.Sin(Time.time*Mathf.PI/.6f) - Mathf.Sin((Time.time-Time.deltaTime)*Mathf.PI/.9f)) * .001f;
+			float newYPos = transform.position.y +  (Mathf.Sin(Time.time*Mathf.PI/.6f) - Mathf.Sin((Time.time-Time.deltaTime)*Mathf.PI/.6f)) * .001f;
 			
 			transform.position = new Vector3(newXPos, newYPos, transform.position.z);
 			

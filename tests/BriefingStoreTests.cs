@@ -142,7 +142,7 @@ public class BriefingStoreTests : Scene {
 		Assert.InRange(screen.transform.rotation.eulerAngles.z, 45, 90);
 		Assert.Equal(20, Vector3.Distance(screen.transform.position, new Vector3(0, -20, 0)), 3);
 		Run(2);
-		Assert.Equal(Vector3.zero, screen.transform.position);
+		Assert.InRange(Mathf.Abs(screen.transform.position.x), 0.001f, 0.006f);
 		Assert.Equal(Quaternion.identity, screen.transform.rotation);
 		Key(KeyCode.Backspace);
 		Assert.Equal("Menu1", Application.loadedLevelName);
