@@ -128,8 +128,8 @@ public class MenuScreenIAPMainBehaviour : MonoBehaviour
 						
 					if(type == InAppPurchaseTicketType.Normal)
 					{
-						bool v = product.IsTicketValid;
-						if(v){
+						bool itemValid = product.IsTicketValid;
+						if(itemValid){
 							
 							if(label == "LEVEL3"){
 								Debug.Log ("SavePlayerPref");

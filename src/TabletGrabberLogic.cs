@@ -70,13 +70,13 @@ public class TabletGrabberLogic : MonoBehaviour {
 			arrayLength = 1;
 		// Progress from 0 to 1 across the sequence. With 11 sprites at 10 fps it reaches 1 after
 		// one second; the divisor is kept at 1 or more.
-		float lastAnimationFrame = animationTimer * framesPerSecond / arrayLength;
-		if(lastAnimationFrame > 1)
-			lastAnimationFrame = 1;
-		if(lastAnimationFrame > 0.3f) {
+		float animationProgress = animationTimer * framesPerSecond / arrayLength;
+		if(animationProgress > 1)
+			animationProgress = 1;
+		if(animationProgress > 0.3f) {
 			// After 30% of the sequence the flash rises, reaching 0.2 units above this object at
 			// the end.
-			flashObject.transform.position = transform.position + Vector3.up * 0.2f * (lastAnimationFrame-0.3f) / 0.7f;
+			flashObject.transform.position = transform.position + Vector3.up * 0.2f * (animationProgress-0.3f) / 0.7f;
 		}
 		
 		// Alpha follows |cos(pi*t)|, pulsing once per second.
