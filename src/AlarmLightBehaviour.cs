@@ -21,8 +21,8 @@ public class AlarmLightBehaviour : MonoBehaviour
     {
         alarmBeam.transform.Rotate(Vector3.forward, -360 * Time.deltaTime);
 
-        alarmBeam.renderer.material.color = new Color(1, 1, 1, Mathf.Abs(Mathf.Cos((Mathf.PI * Time.time * 1))));
+        alarmBeam.renderer.material.color = new Color(1, 1, 1, Mathf.Abs(Mathf.Cos(Mathf.PI * Time.time)));
         // The alphas sum to 1 each second, so one fades in as the other fades out.
-        alarmUnlitCircle.renderer.material.color = new Color(1, 1, 1, 1.0f - Mathf.Abs(Mathf.Cos(Mathf.PI * Time.time) * 1));
+        alarmUnlitCircle.renderer.material.color = new Color(1, 1, 1, 1.0f - Mathf.Abs(Mathf.Cos(Mathf.PI * Time.time)));
     }
 }

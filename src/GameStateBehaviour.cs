@@ -197,7 +197,7 @@ public class GameStateBehaviour : MonoBehaviour {
 			SpawnSnabell();
 		}
 		else if (GameManager.instance.levelCurrent == 3) {
-			Instantiate(dogemModel, new Vector3(-2.751829f, -0.0359556f, 0f), Quaternion.Euler(0, 0, 0));
+			Instantiate(dogemModel, new Vector3(-2.751829f, -0.0359556f, 0f), Quaternion.identity);
 			Instantiate(dogemModel, new Vector3(0.6873422f, -0.01100569f, 0f), Quaternion.Euler(0, 0, 180));
 			SpawnSnabell();
 		}

@@ -25,7 +25,7 @@ public class LogoScreenLogic : MonoBehaviour {
 		}
 	}
 
-	System.Collections.IEnumerator AutoAdvance () {
+	IEnumerator AutoAdvance () {
 		// Advances after restTime seconds (1.5 by default) without input, and keeps calling again
 		// every restTime.
 		while (true) {

@@ -59,7 +59,7 @@ public class PlatformSettings : MonoBehaviour {
 	
 	static float GetScreenTargetWidth () {
 		// Screen width in target pixels; e.g. width 1920 at scale 2 gives 960.
-		return (float)((float)AspectUtility.screenWidth / targetScale);
+		return AspectUtility.screenWidth / targetScale;
 	}
 	
 	void OnDestroy () {

@@ -80,7 +80,7 @@ public class TabletGrabberLogic : MonoBehaviour {
 		}
 		
 		// Alpha follows |cos(pi*t)|, pulsing once per second.
-		flashObject.GetComponent<Renderer>().material.color = new Color(1,1,1,Mathf.Abs(Mathf.Cos(Mathf.PI * Time.time* 1f)));
+		flashObject.GetComponent<Renderer>().material.color = new Color(1,1,1,Mathf.Abs(Mathf.Cos(Mathf.PI * Time.time)));
 	}
 	
 	
